@@ -117,7 +117,9 @@ public class DailyAds
 
 	public static void DailyReset()
 	{
-
+		SAVE_DATA.currentAds = 0;
+		SAVE_DATA.daily_time = DateTime.Now.Ticks;
+		Save();
 	}
 
 

@@ -317,7 +317,7 @@ public class GameManager : MonoBehaviour
 
     void Start_Enter()
     {
-        SOLVITIX.Sound.PlayBgm((SOLVITIX.Sound.eType)((byte)SOLVITIX.Sound.eType.BG_MAP1 + SOLVITIX.Stage.GetStageBGM(GlobalData.nCurrentLevel)));
+        SOLVITIX.Sound.PlayBgm((SOLVITIX.Sound.eType)((byte)SOLVITIX.Sound.eType.BG_CHAPTER1 + SOLVITIX.Stage.GetStageBGM(GlobalData.nCurrentLevel)));
         BubbleManager.Instance.SetBubbleObjectCollider(false);
         BubbleManager.Instance.SetBoxObjectCollider(false);
         BubbleManager.Instance.BubbleScrollUpStart();
@@ -1593,7 +1593,7 @@ public class GameManager : MonoBehaviour
             }
             ,() =>
             {
-                SOLVITIX.Sound.PlayBgm((SOLVITIX.Sound.eType)((byte)SOLVITIX.Sound.eType.BG_MAP1 + SOLVITIX.Stage.GetStageBGM(GlobalData.nCurrentLevel)));
+                SOLVITIX.Sound.PlayBgm((SOLVITIX.Sound.eType)((byte)SOLVITIX.Sound.eType.BG_CHAPTER1 + SOLVITIX.Stage.GetStageBGM(GlobalData.nCurrentLevel)));
                 CharacterManager.Instance.ResetAnimationTrigger("Gameover00");
                 CharacterManager.Instance.SetAnimationTrigger("Idle00");
                 PlayerManager.Instance.ShowContinuePlus((int)SOLVITIX.Balance.GetVaule(SOLVITIX.Balance.eType.CONTINUE_TURN_QTY));
