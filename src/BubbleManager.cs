@@ -162,6 +162,9 @@ public class BubbleManager : MonoBehaviour
 		return listBubble;
 	}
 
+	/// <summary>
+	/// Every board bubble (tag Bubble).
+	/// </summary>
 	public List<Bubble> GetBoardBubbles()
 	{
 		List<Bubble> listBubble = new List<Bubble>();

@@ -44,6 +44,16 @@ static class Round
 		return PlayHost.Run("shoot " + v3Cell.x + " " + v3Cell.y);
 	}
 
+	/// <summary>
+	/// Level 1: three shots free the three sharks of the lowest row.
+	/// </summary>
+	public static void RescueAll()
+	{
+		ShootAt(8, 2, BubbleColor.Red);
+		ShootAt(8, 4, BubbleColor.Yellow);
+		ShootAt(8, 8, BubbleColor.Blue);
+	}
+
 	public static string[] Popups()
 	{
 		return Object.FindObjectsOfType<SOLVITIX.Popup>().Select(p => p.GetType().Name).ToArray();

@@ -96,22 +96,15 @@ public class RoundTests
 		Assert.Same(current, Catapult.Instance.GetCatapultBubble());
 	}
 
-	static void RescueAll()
-	{
-		Round.Start(1);
-		Round.PassTutorialTexts();
-		Round.ShootAt(8, 2, BubbleColor.Red);
-		Round.ShootAt(8, 4, BubbleColor.Yellow);
-		Round.ShootAt(8, 8, BubbleColor.Blue);
-	}
-
 	[Theory]
 	[InlineData("home", "Menu", 1)]
 	[InlineData("retry", "Game", 1)]
 	[InlineData("next", "Game", 2)]
 	public void RescuingEverySharkClearsTheStage(string _szButton, string _szScene, int _nLevel)
 	{
-		RescueAll();
+		Round.Start(1);
+		Round.PassTutorialTexts();
+		Round.RescueAll();
 		Assert.Equal((0, State.GameClear), (PlayerManager.Instance.GetRescueCount(), GameManager.GetGameState()));
 		Assert.Equal(new[] { "PopupStageClear" }, Round.Popups());
 		Assert.Empty(GameObject.FindGameObjectsWithTag("Bubble"));
