@@ -31,6 +31,7 @@ public static class BubbleOctopus
 		}
 
 		bOctopusProcess = true;
+		SOLVITIX.Sound.PlayEff(SOLVITIX.Sound.eType.FX_OCTOPUS_INK);
 		BubbleManager.Instance.StartCoroutine(SprayEnd());
 	}
 

@@ -24,5 +24,6 @@ public static class BubbleStar
 				bubble.SetPopFlag(true, fDelay += POP_DELAY);
 		}
 		_shot.BubblePop(BubblePopType.Pop);
+		SOLVITIX.Sound.PlayEff(SOLVITIX.Sound.eType.FX_STAR_BUBBLE);
 	}
 }

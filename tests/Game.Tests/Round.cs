@@ -18,14 +18,14 @@ static class Round
 	}
 
 	/// <summary>
-	/// Taps through the tutorial's texts up to its last one, where a shot is taken.
+	/// Taps (or swaps) through the tutorial up to its last shoot text, where a shot is taken.
 	/// </summary>
 	public static void PassTutorialTexts()
 	{
 		while (TutorialManager.Instance.IsTutorial() && !(TutorialManager.Instance.IsTutorialShoot() && TutorialManager.Instance.IsLastText()))
 		{
 			PlayHost.Frames(20);
-			PlayHost.Run("shoot 360 900");
+			PlayHost.Run(TutorialManager.Instance.IsTutorialSwap() ? "swap" : "shoot 360 900");
 		}
 	}
 
