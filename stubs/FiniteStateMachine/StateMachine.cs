@@ -1,6 +1,5 @@
 // Stand-in for the third-party FiniteStateMachine package's StateMachine<T>, written from this project's calls.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -48,8 +47,7 @@ namespace FiniteStateMachine.StateMachine
 		{
 			if (!m_dictMethods.TryGetValue((State, step), out MethodInfo m))
 				m_dictMethods[(State, step)] = m = EngineLoop.FindMethod(m_Component.GetType(), State + "_" + step, 0);
-			if (m != null && m.Invoke(m_Component, BindingFlags.DoNotWrapExceptions, null, null, null) is IEnumerator e)
-				m_Component.StartCoroutine(e);
+			m?.Invoke(m_Component, BindingFlags.DoNotWrapExceptions, null, null, null);
 		}
 	}
 }

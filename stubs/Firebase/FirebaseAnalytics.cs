@@ -7,12 +7,6 @@ namespace Firebase.Analytics
 	{
 		public static readonly List<string> Events = new List<string>();
 
-		public static void LogEvent(string name) { Events.Add(name); }
-		public static void LogEvent(string name, string parameterName, int parameterValue) { Add(name, parameterName, parameterValue); }
-		public static void LogEvent(string name, string parameterName, long parameterValue) { Add(name, parameterName, parameterValue); }
-		public static void LogEvent(string name, string parameterName, double parameterValue) { Add(name, parameterName, parameterValue); }
-		public static void LogEvent(string name, string parameterName, string parameterValue) { Add(name, parameterName, parameterValue); }
-
-		static void Add(string name, string parameterName, object value) { Events.Add(name + " " + parameterName + "=" + value); }
+		public static void LogEvent(string name, string parameterName, int parameterValue) { Events.Add(name + " " + parameterName + "=" + parameterValue); }
 	}
 }

@@ -13,15 +13,11 @@ namespace UnityEngine
 		static readonly Dictionary<string, object> s_dict = new Dictionary<string, object>();
 
 		public static int GetInt(string key, int defaultValue = 0) => s_dict.TryGetValue(key, out object v) && v is int n ? n : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) => s_dict.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => s_dict.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 		public static void SetInt(string key, int value) { s_dict[key] = value; }
-		public static void SetFloat(string key, float value) { s_dict[key] = value; }
 		public static void SetString(string key, string value) { s_dict[key] = value; }
 		public static bool HasKey(string key) => s_dict.ContainsKey(key);
-		public static void DeleteKey(string key) { s_dict.Remove(key); }
 		public static void DeleteAll() { s_dict.Clear(); }
-		public static void Save() { }
 	}
 
 	// Like Unity: public fields only (no properties, no [NonSerialized]), enums as numbers, missing fields keep their defaults.
@@ -43,12 +39,9 @@ namespace UnityEngine
 				},
 			},
 		};
-		static readonly JsonSerializerOptions s_Pretty = new JsonSerializerOptions(s_Options) { WriteIndented = true };
 
-		public static string ToJson(object obj) => ToJson(obj, false);
-		public static string ToJson(object obj, bool prettyPrint) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? s_Pretty : s_Options);
+		public static string ToJson(object obj) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), s_Options);
 		public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, s_Options);
-		public static object FromJson(string json, Type type) => JsonSerializer.Deserialize(json, type, s_Options);
 	}
 
 	public class TextAsset : Object
@@ -63,25 +56,23 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<(string, Type), Object> s_dictCache = new Dictionary<(string, Type), Object>();
 
-		public static string RootPath { get; set; } = Path.Combine(Path.GetDirectoryName(typeof(Resources).Assembly.Location) ?? "", "Resources");
+		static readonly string s_szRoot = Path.Combine(Path.GetDirectoryName(typeof(Resources).Assembly.Location) ?? "", "Resources");
 
-		public static Object Load(string path) => Load(path, typeof(Object));
 		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 		public static Object Load(string path, Type type)
 		{
-			string file = Path.Combine(RootPath, path);
-			if (type == typeof(TextAsset) || (type == typeof(Object) && File.Exists(file)))
+			string file = Path.Combine(s_szRoot, path);
+			if (type == typeof(TextAsset))
 				return File.Exists(file) ? new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) } : null;
-			if (type == typeof(Object)) type = typeof(GameObject);
 			if (s_dictCache.TryGetValue((path, type), out Object cached) && cached) return cached;
 
 			string name = path.Substring(path.LastIndexOf('/') + 1);
 			Object obj;
-			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+			if (type == typeof(GameObject))
 			{
 				GameObject go = GameObject.MakeAsset(name);
 				go.AddComponent<Animator>();
-				obj = type == typeof(GameObject) ? go : go.AddComponent(type);
+				obj = go;
 			}
 			else
 			{

@@ -18,47 +18,24 @@ namespace UnityEngine
 		public static int frameCount { get; internal set; }
 	}
 
-	public class YieldInstruction { }
-
-	public class WaitForSeconds : YieldInstruction
+	public class WaitForSeconds
 	{
 		internal readonly float fSeconds;
 		public WaitForSeconds(float seconds) { fSeconds = seconds; }
 	}
 
-	public sealed class WaitUntil : YieldInstruction
-	{
-		internal readonly Func<bool> func;
-		public WaitUntil(Func<bool> predicate) { func = predicate; }
-	}
-
-	public sealed class WaitWhile : YieldInstruction
-	{
-		internal readonly Func<bool> func;
-		public WaitWhile(Func<bool> predicate) { func = () => !predicate(); }
-	}
-
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get; internal set; }
-		public float progress => isDone ? 1f : 0f;
-		public bool allowSceneActivation { get; set; } = true;
-	}
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal int nFrame;
 		internal bool bDone;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		double dWaitUntil;
-		Func<bool> funcWait;
 
 		// Runs until the next yield; marks itself done when the routine ends.
 		internal void Step()
 		{
-			if (bDone || Time.s_dTime < dWaitUntil - Time.EPSILON || (funcWait != null && !funcWait())) return;
-			funcWait = null;
+			if (bDone || Time.s_dTime < dWaitUntil - Time.EPSILON) return;
 			while (stack.Count > 0)
 			{
 				IEnumerator e = stack.Peek();
@@ -67,10 +44,6 @@ namespace UnityEngine
 				{
 					case IEnumerator nested: stack.Push(nested); continue;
 					case WaitForSeconds w: dWaitUntil = Time.s_dTime + w.fSeconds; return;
-					case WaitUntil u: funcWait = u.func; return;
-					case WaitWhile u: funcWait = u.func; return;
-					case Coroutine c: funcWait = () => c.bDone; return;
-					case AsyncOperation op: funcWait = () => op.isDone; return;
 					default: return;
 				}
 			}
@@ -212,11 +185,9 @@ namespace UnityEngine
 			return null;
 		}
 
-		// Calls a message; one that returns an IEnumerator runs as a coroutine, like Unity's IEnumerator Start().
 		internal static void Call(MonoBehaviour mb, MethodInfo m, params object[] args)
 		{
-			if (m == null) return;
-			if (m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, args, null) is IEnumerator e) mb.StartCoroutine(e);
+			m?.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, args, null);
 		}
 	}
 }

@@ -34,7 +34,6 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public float volume { get; set; } = 1f;
 		public bool isPlaying { get; private set; }
 
@@ -42,6 +41,5 @@ namespace UnityEngine
 		public void Pause() { if (isPlaying) { isPlaying = false; m_bPaused = true; } }
 		public void UnPause() { if (m_bPaused) { isPlaying = true; m_bPaused = false; } }
 		public void Stop() { isPlaying = m_bPaused = false; }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 	}
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public override bool Equals(object o) => (o is null || o is Object) && this == (Object)o;
 		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		public static void Destroy(Object obj) { if (obj) EngineLoop.s_listPending.Add(obj); }
 		public static void Destroy(Object obj, float t)
@@ -38,9 +37,8 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
-			if (original is GameObject go) return (T)(Object)Clone(go, parent, go.name + "(Clone)");
-			if (original is Component c) return (T)(Object)Clone(c.gameObject, parent, c.gameObject.name + "(Clone)").GetComponent(c.GetType());
-			return original;
+			var go = (GameObject)(Object)original;
+			return (T)(Object)Clone(go, parent, go.name + "(Clone)");
 		}
 
 		static GameObject Clone(GameObject src, Transform parent, string name)
@@ -72,7 +70,6 @@ namespace UnityEngine
 
 		public static T[] FindObjectsOfType<T>() where T : Object
 			=> GameObject.s_listLive.Where(g => g.activeInHierarchy).SelectMany(g => g.listComps.OfType<T>()).ToArray();
-		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 	}
 
 	public sealed class GameObject : Object
@@ -87,11 +84,7 @@ namespace UnityEngine
 		public bool activeSelf { get; private set; } = true;
 		public bool activeInHierarchy => activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
+		public GameObject(string name) : this(name, true) { }
 		GameObject(string name, bool inScene)
 		{
 			this.name = name;
@@ -103,7 +96,6 @@ namespace UnityEngine
 		internal static GameObject MakeAsset(string name) => new GameObject(name, false);
 
 		public void SetActive(bool value) { activeSelf = value; }
-		public bool CompareTag(string tag) => this.tag == tag;
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type type)
@@ -134,9 +126,7 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() => listComps.OfType<T>().FirstOrDefault();
-		public Component GetComponent(Type type) => listComps.FirstOrDefault(type.IsInstanceOfType);
-		public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			var list = new List<T>();
 			Collect(this, list, includeInactive);
@@ -162,14 +152,11 @@ namespace UnityEngine
 		public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
 		public override string name { get => m_GameObject is null ? base.name : m_GameObject.name; set { if (m_GameObject is null) base.name = value; else m_GameObject.name = value; } }
 
-		public bool CompareTag(string tag) => m_GameObject.tag == tag;
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-		public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform m_Parent;
 		internal readonly List<Transform> listChildren = new List<Transform>();
@@ -181,7 +168,7 @@ namespace UnityEngine
 			get => m_Parent is null ? localPosition : m_Parent.position + localPosition;
 			set => localPosition = m_Parent is null ? value : value - m_Parent.position;
 		}
-		public Transform parent { get => m_Parent; set => SetParent(value, true); }
+		public Transform parent => m_Parent;
 		public int childCount => listChildren.Count;
 
 		public void SetParent(Transform p) => SetParent(p, true);
@@ -209,8 +196,7 @@ namespace UnityEngine
 	public class RectTransform : Transform
 	{
 		public Vector2 sizeDelta { get; set; }
-		public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
-		public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
+		public Rect rect => new Rect { width = sizeDelta.x, height = sizeDelta.y };
 	}
 
 	public class Behaviour : Component
@@ -230,11 +216,5 @@ namespace UnityEngine
 			co.Step();
 			return co;
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.bDone = true; }
-		public void StopAllCoroutines() { foreach (Coroutine co in EngineLoop.s_listCoroutines) if (co.owner == this) co.bDone = true; }
 	}
-
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 }

@@ -1,45 +1,40 @@
-// Stand-in for the Unity engine's platform services (Screen, Application, Input, Camera, Debug), written from this project's calls.
+// Stand-in for the Unity engine's platform services (Screen, Application, Input, Camera), written from this project's calls.
 using System;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { WindowsEditor, WindowsPlayer, OSXPlayer, LinuxPlayer, Android, IPhonePlayer }
+	public enum RuntimePlatform { WindowsPlayer, Android, IPhonePlayer }
 
+	// Unity's numbers (saved data holds them).
 	public enum SystemLanguage
 	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-		Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-		Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-		Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown,
+		Chinese = 6, English = 10, German = 15, Indonesian = 20, Japanese = 22, Korean = 23, Portuguese = 28, Russian = 30,
+		Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41,
 	}
 
 	public static class Screen
 	{
 		public static int width { get; private set; } = 720;
 		public static int height { get; private set; } = 1280;
-		public static bool fullScreen { get; set; } = true;
 
-		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate = 0)
+		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
 		{
 			Screen.width = width;
 			Screen.height = height;
-			fullScreen = fullscreen;
 		}
 	}
 
 	public static class Application
 	{
-		public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
+		public static RuntimePlatform platform { get; } = RuntimePlatform.WindowsPlayer;
 		public static int targetFrameRate { get; set; } = -1;
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		public static SystemLanguage systemLanguage { get; } = SystemLanguage.English;
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{
-		public int fingerId;
-		public Vector2 position;
 		public TouchPhase phase;
 	}
 
@@ -68,25 +63,13 @@ namespace UnityEngine
 	}
 
 	// World units are screen pixels, so every camera mapping is the identity.
-	public class Camera : Behaviour
+	public class Camera
 	{
 		public static Camera main { get; } = new Camera();
-
-		public Vector3 WorldToScreenPoint(Vector3 position) => position;
-		public Vector3 ScreenToWorldPoint(Vector3 position) => position;
 	}
 
 	public static class RectTransformUtility
 	{
 		public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => new Vector2(worldPoint.x, worldPoint.y);
-	}
-
-	public static class Debug
-	{
-		public static bool Verbose;
-
-		public static void Log(object message) { if (Verbose) Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { if (Verbose) Console.Error.WriteLine("Warning: " + message); }
-		public static void LogError(object message) { if (Verbose) Console.Error.WriteLine("Error: " + message); }
 	}
 }

@@ -23,28 +23,21 @@ namespace UnityEngine.SceneManagement
 	{
 		static readonly Dictionary<string, Action> s_dictBuilders = new Dictionary<string, Action>();
 		static string s_sPending;
-		static AsyncOperation s_Op;
 
 		public static readonly List<string> Loaded = new List<string>();
 
 		public static void RegisterBuilder(string sceneName, Action build) { s_dictBuilders[sceneName] = build; }
 		public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName); }
-		public static AsyncOperation LoadSceneAsync(string sceneName)
-		{
-			s_sPending = sceneName;
-			return s_Op = new AsyncOperation();
-		}
+		public static void LoadSceneAsync(string sceneName) { s_sPending = sceneName; }
 
 		internal static void ApplyPending()
 		{
 			if (s_sPending == null) return;
 			string name = s_sPending;
-			AsyncOperation op = s_Op;
 			s_sPending = null;
 			EngineLoop.Clear();
 			Loaded.Add(name);
 			if (s_dictBuilders.TryGetValue(name, out Action build)) build();
-			op.isDone = true;
 		}
 
 		internal static void Reset() { s_sPending = null; Loaded.Clear(); }
@@ -53,7 +46,7 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.EventSystems
 {
-	public class EventSystem : MonoBehaviour
+	public class EventSystem
 	{
 		public static EventSystem current { get; } = new EventSystem();
 
@@ -67,16 +60,13 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Analytics
 {
-	public enum AnalyticsResult { Ok }
-
 	public static class Analytics
 	{
 		public static readonly List<string> Events = new List<string>();
 
-		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
 		{
 			Events.Add(customEventName + (eventData == null ? "" : " " + string.Join(", ", eventData.Select(kv => kv.Key + "=" + kv.Value))));
-			return AnalyticsResult.Ok;
 		}
 	}
 }

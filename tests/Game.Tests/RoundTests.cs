@@ -171,5 +171,12 @@ public class RoundTests
 		LoseRound();
 		PlayHost.Run("pause");
 		Assert.Equal(new[] { "PopupGameOver" }, Round.Popups());
+
+		GameManager.ChangeState(State.SheetDownLoad);
+		SceneManager.LoadScene("Game");
+		PlayHost.Frames(12);
+		PlayHost.Run("pause");
+		Assert.Equal(State.Init, GameManager.GetGameState());
+		Assert.Empty(Round.Popups());
 	}
 }
