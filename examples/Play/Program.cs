@@ -164,6 +164,7 @@ public static class PlayHost
 			if (line.ToString().Trim(' ', '.').Length == 0 && nRow > 0) break;
 			sb.AppendLine(line.ToString().TrimEnd());
 		}
+		sb.AppendLine("catapult " + Letter(Catapult.Instance.GetCatapultBubble()));
 		return sb.ToString();
 	}
 
