@@ -12,11 +12,6 @@ public static class BubbleRescue
 		s_nRescuePopCount = 0;
 	}
 
-	public static int GetRescuePopCount()
-	{
-		return s_nRescuePopCount;
-	}
-
 	public static void Rescue(Bubble _bubble)
 	{
 		SharkBabyMananger.Instance.ShowSharkBaby(_bubble.transform.position);
