@@ -151,7 +151,7 @@ public static class PlayHost
 
 	/// <summary>
 	/// One letter a bubble: R Y G B P base colours, lower case for a trapped shark, S star, K skill
-	/// bubble, F starfish, O octopus, J jellyfish, W switch, U push, + plus, - minus, . empty.
+	/// bubble, F starfish, O octopus, J jellyfish, W switch, U push, + plus, - minus, * inked, . empty.
 	/// </summary>
 	public static string Board()
 	{
@@ -171,6 +171,7 @@ public static class PlayHost
 	static char Letter(Bubble _bubble)
 	{
 		if (_bubble == null) return '.';
+		if (_bubble.GetInk()) return '*';
 		char c = "RYGBP?"[(int)_bubble.GetColor()];
 		switch (_bubble.GetBubbleType())
 		{
