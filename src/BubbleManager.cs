@@ -22,6 +22,7 @@ public class BubbleManager : MonoBehaviour
 	const float SCROLL_START = 400f;
 	const float SCROLL_SPEED = 800f;
 	const float POP_DELAY = 0.04f;		// between the bubbles of a popped cluster
+	const int POP_COUNT = 3;			// the smallest cluster that pops
 	const float CLEAR_SHOOT_DELAY = 0.15f;
 	const int CLEAR_SHOOT_SCORE = 100;
 	const int CLEAR_GAUGE_SCORE = 500;
@@ -367,7 +368,7 @@ public class BubbleManager : MonoBehaviour
 	/// </summary>
 	public bool PopCluster()
 	{
-		if (listCluster.Count < 3)
+		if (listCluster.Count < POP_COUNT)
 			return false;
 
 		for (int i = 0; i < listCluster.Count; i++)
@@ -423,6 +424,9 @@ public class BubbleManager : MonoBehaviour
 	/// </summary>
 	public void ChangeStarfishToBase()
 	{
+		if (listCluster.Count < POP_COUNT)
+			return;
+
 		foreach (Bubble bubble in listStarfish)
 		{
 			bubble.SetBubble(BubbleType.Base, eClusterColor);

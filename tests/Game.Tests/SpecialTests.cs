@@ -81,9 +81,10 @@ public class SpecialTests
 		Round.ShootAt(8, 3, BubbleColor.Red);
 		Assert.Equal((BubbleType.Base, BubbleColor.Red), (At(8, 1).GetBubbleType(), At(8, 1).GetColor()));
 
+		// A lone yellow lands beside the starfish: nothing pops, so it stays and breeds.
 		Play(3);
-		Round.ShootAt(8, 7, BubbleColor.Green);
-		Assert.Equal(2, Round.Count(BubbleType.Starfish, BubbleColor.None));
+		Round.ShootAt(9, 1, BubbleColor.Yellow);
+		Assert.Equal((BubbleType.Starfish, 2), (At(8, 1).GetBubbleType(), Round.Count(BubbleType.Starfish, BubbleColor.None)));
 		Assert.Contains(BubbleManager.Instance.GetNeighbours(8, 1), b => b.GetBubbleType() == BubbleType.Starfish);
 	}
 
