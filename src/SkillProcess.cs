@@ -86,16 +86,18 @@ public class SkillProcess : MonoBehaviour
 				bubble.SetPopFlag(true, POP_DELAY);
 		}
 
-		// FX_RED_SKILL ... FX_BLUE_SKILL follow the slot order.
-		SOLVITIX.Sound.PlayEff((SOLVITIX.Sound.eType)((int)SOLVITIX.Sound.eType.FX_RED_SKILL + (int)eColor));
 		s_Instance.SkillEffect(_row, _col, eColor, 0);
 	}
 
 	//------------------------------------------------------------------
 	// 이펙트
 	//------------------------------------------------------------------
+	/// <summary>
+	/// Each skill's effect starts here, with the colour's FX (FX_RED_SKILL ... FX_BLUE_SKILL follow the slot order).
+	/// </summary>
 	public void SkillEffect(int _row, int _col, SkillManager.SkillColor _color, float _delay)
 	{
+		SOLVITIX.Sound.PlayEff((SOLVITIX.Sound.eType)((int)SOLVITIX.Sound.eType.FX_RED_SKILL + (int)_color));
 		GameObject objEffect = (GameObject)Instantiate(Resources.Load("Prefabs/Skill/skill_" + _color.ToString().ToLower(), typeof(GameObject)), GlobalData.objGameUISkillEffect.transform);
 		objEffect.transform.position = BubbleManager.listBoxGrid[_row * BubbleManager.nMaxCol + _col].transform.position;
 

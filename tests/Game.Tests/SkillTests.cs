@@ -68,6 +68,7 @@ public class SkillTests
 		Assert.Equal(State.Ready, GameManager.GetGameState());
 		int nPopped = nBefore - GameObject.FindGameObjectsWithTag("Bubble").Length;
 		Assert.InRange(nPopped, 1, 3);
+		Assert.Single(AudioSource.Events, e => e == "green_skill");
 	}
 
 	[Fact]
