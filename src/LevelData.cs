@@ -58,6 +58,14 @@ public class LevelData
 		}
 	}
 
+	/// <summary>
+	/// True when Data/Level/level_&lt;n&gt;.csv is shipped.
+	/// </summary>
+	public static bool HasLevel(int _level)
+	{
+		return SOLVITIX.DataMgr.FileLoad("Level/level_" + _level + ".csv").Length > 0;
+	}
+
 	public static bool GetSkill(int _index)
 	{
 		return s_bSkill[_index];

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace SOLVITIX
 {
 	/// <summary>
-	/// Stage result on a clear: stars, best score, quest counts.
+	/// Stage result on a clear: stars, best score, quest counts; Next only where the following level ships.
 	/// </summary>
 	public class PopupStageClear : Popup
 	{
@@ -12,6 +12,7 @@ namespace SOLVITIX
 		Action mOnRetry;
 		Action mOnNext;
 		int nStar;
+		bool bNext;		// the following level has a level file
 
 		public void Show(RectTransform _parent, int _nLevel, int _nScore, Action _onHome, Action _onRetry, Action _onNext)
 		{
@@ -19,6 +20,7 @@ namespace SOLVITIX
 			mOnHome = _onHome;
 			mOnRetry = _onRetry;
 			mOnNext = _onNext;
+			bNext = LevelData.HasLevel(_nLevel + 1);
 
 			nStar = Stage.GetStarByScore(_nLevel, _nScore);
 			Stage.SetScore(_nLevel, _nScore);
@@ -64,6 +66,9 @@ namespace SOLVITIX
 
 		public void OnClickNext()
 		{
+			if (!bNext)
+				return;
+
 			mOnNext();
 			Hide();
 		}

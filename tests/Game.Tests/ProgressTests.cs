@@ -63,6 +63,13 @@ public class ProgressTests
 
 		Popup.Make<PopupStageClear>("PopupStageClear").Show(null, 1, 10, null, null, null);
 		Assert.Equal(nScore, Stage.GetScore(1));
+
+		// No level file follows level 3: Next does nothing and the popup stays.
+		PopupStageClear last = Popup.Make<PopupStageClear>("PopupStageClear");
+		last.Show(null, 3, 10, null, null, null);
+		last.OnClickNext();
+		PlayHost.Frames(1);
+		Assert.True(last);
 	}
 
 	[Fact]
