@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 /// <summary>
 /// The console host: does the engine's part for the Game scene. It loads "Game" for a level, drives
@@ -16,9 +18,14 @@ public static class PlayHost
 
 	static int[] s_nEventIdx = new int[4];
 
-	public static void Main(string[] _args)
+	public static int Main(string[] _args)
 	{
-		int nLevel = _args.Length > 0 ? int.Parse(_args[0]) : 1;
+		int nLevel = 1;
+		if (_args.Length > 0 && !(int.TryParse(_args[0], out nLevel) && LevelData.HasLevel(nLevel)))
+		{
+			Console.WriteLine("no level file for level " + _args[0]);
+			return 1;
+		}
 		Console.WriteLine(Start(nLevel));
 
 		string szLine;
@@ -28,6 +35,7 @@ public static class PlayHost
 			Console.WriteLine("> " + szLine);
 			Console.WriteLine(Run(szLine));
 		}
+		return 0;
 	}
 
 	//------------------------------------------------------------------
@@ -48,10 +56,18 @@ public static class PlayHost
 	public static string Run(string _szLine)
 	{
 		string[] words = _szLine.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		SOLVITIX.Popup[] popups = UnityEngine.Object.FindObjectsOfType<SOLVITIX.Popup>();
+		// A popup covers the screen: the pointer is over UI and the buttons under it can't be reached.
+		EventSystem.current.pointerOverGameObject = popups.Length > 0;
+		if (popups.Length > 0 && (words[0] == "swap" || words[0] == "skill" || words[0] == "item"))
+			return "refused: " + popups.Last().GetType().Name + " covers the " + words[0] + " button";
+
 		switch (words[0])
 		{
 			case "shoot":
-				Input.mousePosition = new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0);
+				if (words.Length < 3 || !float.TryParse(words[1], out float fX) || !float.TryParse(words[2], out float fY))
+					return "refused: shoot takes X Y";
+				Input.mousePosition = new Vector3(fX, fY, 0);
 				Input.SetMouseButton(true);
 				Frames(6);
 				Input.SetMouseButton(false);
@@ -62,7 +78,9 @@ public static class PlayHost
 				Settle();
 				break;
 			case "skill":
-				ButtonManager.Instance.OnClickSkill(int.Parse(words[1]));
+				if (words.Length < 2 || !int.TryParse(words[1], out int nSkill) || nSkill < 0 || nSkill > 3)
+					return "refused: skill takes N from 0 to 3";
+				ButtonManager.Instance.OnClickSkill(nSkill);
 				Frames(1);
 				break;
 			case "item":
@@ -75,13 +93,21 @@ public static class PlayHost
 				Frames(1);
 				break;
 			case "click":
-				SOLVITIX.Popup popup = UnityEngine.Object.FindObjectsOfType<SOLVITIX.Popup>().Last();
-				string szMethod = "OnClick" + char.ToUpper(words[1][0]) + words[1].Substring(1);
-				popup.GetType().GetMethod(szMethod).Invoke(popup, null);
+				if (words.Length < 2)
+					return "refused: click takes NAME";
+				if (popups.Length == 0)
+					return "refused: no popup is open";
+				SOLVITIX.Popup popup = popups.Last();
+				System.Reflection.MethodInfo button = popup.GetType().GetMethod("OnClick" + char.ToUpper(words[1][0]) + words[1].Substring(1));
+				if (button == null)
+					return "refused: " + popup.GetType().Name + " has no " + words[1] + " button";
+				button.Invoke(popup, null);
 				Settle();
 				break;
 			case "wait":
-				Frames((int)(float.Parse(words[1]) * 60));
+				if (words.Length < 2 || !float.TryParse(words[1], out float fWait))
+					return "refused: wait takes S";
+				Frames((int)(fWait * 60));
 				break;
 			default:
 				return "unknown command: " + words[0];
@@ -127,6 +153,9 @@ public static class PlayHost
 				GameManager.GetGameState(), GlobalData.nCurrentLevel, ScoreManager.Instance.GetCurrentScore(),
 				PlayerManager.Instance.GetShowCount(), PlayerManager.Instance.GetRescueCount(), ComboManager.Instance.GetComboCount(),
 				string.Join(", ", UnityEngine.Object.FindObjectsOfType<SOLVITIX.Popup>().Select(p => p.GetType().Name))));
+			sb.AppendLine("ui: " + string.Join(" | ", UnityEngine.Object.FindObjectsOfType<Text>().Select(t => t.name.TrimStart('-') + " " + t.text)));
+			if (GameObject.Find("-Character").GetComponent<Animator>().GetBool("bDanger"))
+				sb.AppendLine("danger");
 			sb.Append(Board());
 		}
 		else

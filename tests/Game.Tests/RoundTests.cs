@@ -158,9 +158,13 @@ public class RoundTests
 	public void PauseOpensOnePopupOnlyDuringPlay()
 	{
 		Round.Start(1);
+		Round.PassTutorialTexts();
 		PlayHost.Run("pause");
 		PlayHost.Run("pause");
 		Assert.Equal(new[] { "PopupPause" }, Round.Popups());
+		// The popup covers the round: a release on it fires nothing.
+		PlayHost.Run("shoot 360 900");
+		Assert.Equal(30, PlayerManager.Instance.GetShowCount());
 		PlayHost.Run("click resume");
 		Assert.Empty(Round.Popups());
 
