@@ -63,10 +63,9 @@ public class GameManager : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
 
-        // Runs even on a duplicate that is being destroyed, so the static state machine is
-        // re-created with whatever state is stored at that moment.
         fsm = StateMachine<GameState>.Initialize(this, eGameState);
     }
 
@@ -465,8 +464,7 @@ public class GameManager : MonoBehaviour
 
     void Ready_Update()
     {
-        // A swap request leaves Ready at once; the input code below still runs this frame, but
-        // after a ChangeState the state is no longer Ready.
+        // A swap request leaves Ready at once; nothing else runs in Ready this frame.
         if(Catapult.Instance.GetCatapultSwap())
         {
             ChangeState(GameState.BubbleSwap);
@@ -474,6 +472,7 @@ public class GameManager : MonoBehaviour
             {
                 TutorialManager.Instance.TutorialNext();
             }
+            return;
         }
 
         // With the extra-bubble item active and no second extra bubble loaded, the round goes back

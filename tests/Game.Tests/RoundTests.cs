@@ -36,6 +36,8 @@ public class RoundTests
 		PlayHost.Run("shoot 370 220");
 		Assert.Equal((30, 0), (PlayerManager.Instance.GetShowCount(), PlayerManager.Instance.GetMoveCount()));
 
+		// A second manager that wakes is destroyed and leaves the round to the first.
+		new GameObject("GameManager").AddComponent<GameManager>();
 		Bubble shot = Catapult.Instance.GetCatapultBubble();
 		shot.SetBubble(BubbleType.Base, BubbleColor.Purple);
 		PlayHost.Run("shoot 360 900");
