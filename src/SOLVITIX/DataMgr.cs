@@ -15,15 +15,15 @@ namespace SOLVITIX
 		public const string APPLOVIN_SDK_KEY = "YOUR_APPLOVIN_SDK_KEY";
 
 		/// <summary>
-		/// Loads Resources/Data/&lt;name&gt;. The extension stays in the name, e.g.
-		/// "Data/item_data.csv". If the asset is missing, the result is an empty string and nothing
+		/// Loads Resources/Data/&lt;name&gt;, e.g. "item_data.csv"; the extension is left out of the
+		/// resource path. If the asset is missing, the result is an empty string and nothing
 		/// throws. The asset is unloaded once its text has been copied.
 		/// </summary>
 		public static string FileLoad(string _filename)
 		{
 			string szBuffer = string.Empty;
 
-			TextAsset ta = (TextAsset)Resources.Load("Data/" + _filename, typeof(TextAsset));
+			TextAsset ta = (TextAsset)Resources.Load("Data/" + System.IO.Path.ChangeExtension(_filename, null), typeof(TextAsset));
 			if (ta != null)
 			{
 				szBuffer = ta.text;

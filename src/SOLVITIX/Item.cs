@@ -122,11 +122,10 @@ namespace SOLVITIX
 		}
 		public static Book GetBook(Item.eItem _eitem)
 		{
-			// NONE gives -1 here. That passes the bounds check and then throws inside the list
-			// indexer.
+			// NONE gives -1 here and gets the empty Book.
 			int _nItem = (int)_eitem - 1; // 0번 제외를 위해서 1을 뺏음.
 			List<Book> _books = GetBooks();
-            if ( _nItem < _books.Count)
+            if ( _nItem >= 0 && _nItem < _books.Count)
 				return _books[_nItem];
             return new Book();
 		}

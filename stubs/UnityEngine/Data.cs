@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 using System.Text.Json.Serialization.Metadata;
@@ -50,7 +51,7 @@ namespace UnityEngine
 		public TextAsset(string text) { this.text = text; }
 	}
 
-	// Text files come from <directory of this assembly>/Resources/<path> (the path keeps its extension).
+	// Text files come from <directory of this assembly>/Resources/<path>.<any extension>; as in Unity, the path leaves the extension out.
 	// Art is not shipped: prefabs, sprites and clips are blank placeholders named after the last path segment.
 	public static class Resources
 	{
@@ -61,9 +62,12 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 		public static Object Load(string path, Type type)
 		{
-			string file = Path.Combine(s_szRoot, path);
 			if (type == typeof(TextAsset))
-				return File.Exists(file) ? new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) } : null;
+			{
+				string dir = Path.GetDirectoryName(Path.Combine(s_szRoot, path));
+				string file = Directory.Exists(dir) ? Directory.EnumerateFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path)) : null;
+				return file != null ? new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) } : null;
+			}
 			if (s_dictCache.TryGetValue((path, type), out Object cached) && cached) return cached;
 
 			string name = path.Substring(path.LastIndexOf('/') + 1);
