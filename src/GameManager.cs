@@ -128,7 +128,7 @@ public class GameManager : MonoBehaviour
                             SharkBabyMananger.Instance.ClearSharkBaby();
                             SceneManager.LoadSceneAsync("Menu");
                             // Going back to SheetDownLoad re-arms the start-up sequence; note that
-                            // bTempStart stays true on this instance.
+                            // bSheetDownLoadDelay stays true on this instance.
                             ChangeState(GameState.SheetDownLoad);
                         }
                         , () =>
@@ -150,18 +150,18 @@ public class GameManager : MonoBehaviour
 
     void SheetDownLoad_Update()
     {
-        // bTempStart makes the 0.1 s delay before Init start only once per object.
-        if(downloadready && !bTempStart)
+        // bSheetDownLoadDelay makes the 0.1 s delay before Init start only once per object.
+        if(downloadready && !bSheetDownLoadDelay)
         {
-            StartCoroutine(TempCoroutine());
+            StartCoroutine(SheetDownLoadDelay());
         }
     }
 
-    bool bTempStart = false;
+    bool bSheetDownLoadDelay = false;
 
-    IEnumerator TempCoroutine()
+    IEnumerator SheetDownLoadDelay()
     {
-        bTempStart = true;
+        bSheetDownLoadDelay = true;
         yield return new WaitForSeconds(0.1f);
         ChangeState(GameState.Init);
     }
@@ -585,11 +585,11 @@ public class GameManager : MonoBehaviour
         // Releases closer than 40 units to the catapult do not fire, so a tap on the launcher
         // itself is not taken as a shot.
         float shootClickDistance = 40;
-        float DotProductDegree = MathHelper.MathDegree.Vector2ToDegree(v2ShootDirection);
+        float shootDegree = MathHelper.MathDegree.Vector2ToDegree(v2ShootDirection);
 
         // Rejects aim directions outside roughly 16 to 164 degrees, so a release toward the sides
         // or downward cancels the shot and resets the character to idle.
-        if((DotProductDegree < 16 && DotProductDegree > -90) || (DotProductDegree > 164 || DotProductDegree < -90))
+        if((shootDegree < 16 && shootDegree > -90) || (shootDegree > 164 || shootDegree < -90))
         {
             bTouchSuccess = false;
             Catapult.Instance.SetDraw(false);
@@ -983,8 +983,8 @@ public class GameManager : MonoBehaviour
                 if(SkillManager.Instance.GetSkillCode() != 11111 && GlobalData.objGameUISkillEffect.transform.childCount == 0 && SkillProcess.Instance.GetSkillCount() <= 0)
                 {
                     int nCount = 0;
-                    GameObject[] bubbleObject0 = GameObject.FindGameObjectsWithTag("PopBubble");
-                    foreach (GameObject bubbleObject in bubbleObject0)
+                    GameObject[] popBubbleList = GameObject.FindGameObjectsWithTag("PopBubble");
+                    foreach (GameObject bubbleObject in popBubbleList)
                     {
                         if (bubbleObject.GetComponent<Bubble>().GetPopFlag())
                         {
@@ -1019,8 +1019,8 @@ public class GameManager : MonoBehaviour
             }
 
             int nCount = 0;
-            GameObject[] bubbleObject0 = GameObject.FindGameObjectsWithTag("PopBubble");
-            foreach (GameObject bubbleObject in bubbleObject0)
+            GameObject[] popBubbleList = GameObject.FindGameObjectsWithTag("PopBubble");
+            foreach (GameObject bubbleObject in popBubbleList)
             {
                 if (bubbleObject.GetComponent<Bubble>().GetPopFlag())
                 {
@@ -1032,13 +1032,13 @@ public class GameManager : MonoBehaviour
             // does not bounce.
             if(SkillManager.Instance.GetSkillCode() == 10010)
             {
-                bool bValueGrow = false;
+                bool bSkillBubbleHit = false;
                 BubbleType lastType = Catapult.Instance.GetCatapultBubble().GetLastCollisionBubble().GetBubbleType();
                 bool bPassCondition = false;
 
                 if (lastType == BubbleType.SkillRed || lastType == BubbleType.SkillYellow || lastType == BubbleType.SkillBlue)
                 {
-                    bValueGrow = true;
+                    bSkillBubbleHit = true;
                 }
 
                 if (catapultBubble.GetReflectCount() >= SkillManager.Instance.GetSkillReflect(SkillManager.Instance.GetSkillCode()))
@@ -1049,7 +1049,7 @@ public class GameManager : MonoBehaviour
                 {
 
                 }
-                else if (bValueGrow)
+                else if (bSkillBubbleHit)
                 {
                     if (SkillManager.Instance.GetIsSkillColor(SkillManager.SkillColor.Green) && SkillManager.Instance.GetSkillCode() != 11111 && nCount == 0 && GlobalData.objGameUISkillEffect.transform.childCount == 0)
                     {
@@ -1151,7 +1151,7 @@ public class GameManager : MonoBehaviour
 
     void SkillPop11111_Update()
     {
-        GameObject whaleMouse = GameObject.Find("whale_skill_mouth");
+        GameObject whaleMouth = GameObject.Find("whale_skill_mouth");
         fSkillTime += Time.deltaTime * 1.0f;
 
         if (!bSkill11111Sound && fSkillTime >= 1.5f)
@@ -1160,22 +1160,22 @@ public class GameManager : MonoBehaviour
             SOLVITIX.Sound.PlayEff(SOLVITIX.Sound.eType.FX_WHALESHARK);
         }
 
-        if (whaleMouse != null)
+        if (whaleMouth != null)
         {
             bSkill11111 = true;
-            GameObject[] bubbleObject = GameObject.FindGameObjectsWithTag("Bubble");
-            List<Bubble> listBubble = new List<Bubble>();
+            GameObject[] bubbleList = GameObject.FindGameObjectsWithTag("Bubble");
+            List<Bubble> listPopBubble = new List<Bubble>();
 
-            foreach (GameObject bubble in bubbleObject)
+            foreach (GameObject bubbleObject in bubbleList)
             {
-                Bubble popBubble = bubble.GetComponent<Bubble>();
+                Bubble popBubble = bubbleObject.GetComponent<Bubble>();
                 if (popBubble.GetPopFlag())
                 {
-                    listBubble.Add(popBubble);
+                    listPopBubble.Add(popBubble);
                 }
             }
 
-            foreach (Bubble bubble in listBubble)
+            foreach (Bubble bubble in listPopBubble)
             {
                 // The grid is stored row by row, so the cell index is row x nMaxCol + col.
                 int nCell = bubble.GetRow() * BubbleManager.nMaxCol + bubble.GetCol();
@@ -1194,9 +1194,9 @@ public class GameManager : MonoBehaviour
                 // bends through the same height on its way to the mouth.
                 Vector3 v3CenterPosition = new Vector3(BubbleManager.listBoxGrid[nCell].transform.position.x, 0.5f, BubbleManager.listBoxGrid[nCell].transform.position.z);
                 bubble.transform.position = MathHelper.MathVector2.BezierCurve(fTimeDelay, BubbleManager.listBoxGrid[nCell].transform.position,
-                    v3CenterPosition, whaleMouse.transform.position);
+                    v3CenterPosition, whaleMouth.transform.position);
 
-                if (Vector2.Distance(bubble.transform.position, whaleMouse.transform.position) < 0.5f)
+                if (Vector2.Distance(bubble.transform.position, whaleMouth.transform.position) < 0.5f)
                 {
                     bubble.PopStarter(BubblePopType.Skill);
                 }
@@ -1205,7 +1205,7 @@ public class GameManager : MonoBehaviour
 
         // The round moves on only after the mouth has been seen and has gone again; bubbles still
         // marked are popped in one go.
-        if (bSkill11111 && whaleMouse == null)
+        if (bSkill11111 && whaleMouth == null)
         {
             GameObject[] bubbleList = GameObject.FindGameObjectsWithTag("Bubble");
 
@@ -1259,9 +1259,9 @@ public class GameManager : MonoBehaviour
 
                 //프레임 드랍 원인 1. (메모리 해제 burst by freed)
                 GameObject[] bubbleList = GameObject.FindGameObjectsWithTag("Bubble");
-                foreach (GameObject bubbleO in bubbleList)
+                foreach (GameObject bubbleObject in bubbleList)
                 {
-                    bubbleO.GetComponent<Bubble>().PopStarter(BubblePopType.Pop);
+                    bubbleObject.GetComponent<Bubble>().PopStarter(BubblePopType.Pop);
                 }
 
                 BubbleManager.Instance.ChangeStarfishToBase();
@@ -1285,8 +1285,8 @@ public class GameManager : MonoBehaviour
         }
 
         int nPopCount = 0;
-        GameObject[] bubbleObject0 = GameObject.FindGameObjectsWithTag("PopBubble");
-        foreach (GameObject bubbleObject in bubbleObject0)
+        GameObject[] popBubbleList = GameObject.FindGameObjectsWithTag("PopBubble");
+        foreach (GameObject bubbleObject in popBubbleList)
         {
             if (bubbleObject.GetComponent<Bubble>().GetPopFlag())
             {
@@ -1321,16 +1321,16 @@ public class GameManager : MonoBehaviour
     void BubbleDrop_Update()
     {
         int nCount = 0;
-        GameObject[] bubbleObject0 = GameObject.FindGameObjectsWithTag("DropBubble");
-        foreach (GameObject bubbleObject in bubbleObject0)
+        GameObject[] dropBubbleList = GameObject.FindGameObjectsWithTag("DropBubble");
+        foreach (GameObject bubbleObject in dropBubbleList)
         {
             if(bubbleObject.GetComponent<Bubble>().GetDropFlag())
                 nCount++;
         }
 
         int nPopCount = 0;
-        GameObject[] bubbleObject1 = GameObject.FindGameObjectsWithTag("PopBubble");
-        foreach (GameObject bubbleObject in bubbleObject1)
+        GameObject[] popBubbleList = GameObject.FindGameObjectsWithTag("PopBubble");
+        foreach (GameObject bubbleObject in popBubbleList)
         {
             if (bubbleObject.GetComponent<Bubble>().GetPopFlag())
                 nPopCount++;
@@ -1403,8 +1403,8 @@ public class GameManager : MonoBehaviour
     void GameClearDrop_Update()
     {
         int nCount = 0;
-        GameObject[] bubbleObject0 = GameObject.FindGameObjectsWithTag("DropBubble");
-        foreach (GameObject bubbleObject in bubbleObject0)
+        GameObject[] dropBubbleList = GameObject.FindGameObjectsWithTag("DropBubble");
+        foreach (GameObject bubbleObject in dropBubbleList)
         {
             if (bubbleObject.GetComponent<Bubble>().GetDropFlag())
                 nCount++;
