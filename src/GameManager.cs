@@ -1070,7 +1070,7 @@ public class GameManager : MonoBehaviour
                         Vector2 v2Dir = Catapult.Instance.GetSkillGreenDir();
                         // Rebuilds the stored direction from its angle as a unit vector, so the
                         // speed no longer depends on the length of the hit offset.
-                        catapultBubble.ShootBubble(MathHelper.MathDegree.DegreeToVector2(1 * Mathf.Atan2(v2Dir.y, v2Dir.x) * 180 / 3.14159265358979323846264338383279f).normalized);
+                        catapultBubble.ShootBubble(MathHelper.MathDegree.DegreeToVector2(Mathf.Atan2(v2Dir.y, v2Dir.x) * 180 / Mathf.PI).normalized);
                     }
                     else
                     {
@@ -1102,7 +1102,7 @@ public class GameManager : MonoBehaviour
                         if (GlobalData.bGreenReflectCircle)
                         {
                             Vector2 v2Dir = Catapult.Instance.GetSkillGreenDir();
-                            catapultBubble.ShootBubble(MathHelper.MathDegree.DegreeToVector2(1 * Mathf.Atan2(v2Dir.y, v2Dir.x) * 180 / 3.14159265358979323846264338383279f).normalized);
+                            catapultBubble.ShootBubble(MathHelper.MathDegree.DegreeToVector2(Mathf.Atan2(v2Dir.y, v2Dir.x) * 180 / Mathf.PI).normalized);
                         }
                         else
                         {
@@ -1152,7 +1152,7 @@ public class GameManager : MonoBehaviour
     void SkillPop11111_Update()
     {
         GameObject whaleMouth = GameObject.Find("whale_skill_mouth");
-        fSkillTime += Time.deltaTime * 1.0f;
+        fSkillTime += Time.deltaTime;
 
         if (!bSkill11111Sound && fSkillTime >= 1.5f)
         {
