@@ -122,9 +122,8 @@ public class Coupon
 	/// </summary>
 	public static Book GetBook(int _id)
     {
-		int nValue = _id; 
-        if (nValue < GetBooks().Count)
-            return GetBooks()[nValue];
+        if (_id < GetBooks().Count)
+            return GetBooks()[_id];
         return new Book();
     }
 

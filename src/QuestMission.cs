@@ -139,11 +139,10 @@ public class QuestMission
     {
         // Unlike the other tables here, the id is used as the index without subtracting one. An id
         // at or past the row count gives a default Book.
-        int index = _id;
         List<Book> books = GetBooks();
-        if (index < books.Count)
+        if (_id < books.Count)
         {
-            return books[index];
+            return books[_id];
         }
         return new Book();
     }

@@ -118,8 +118,7 @@ namespace SOLVITIX
 		{
 			get
 			{
-				int _cnt = GetBooks().Count;				
-				return _cnt;
+				return GetBooks().Count;
 			}
 		}
 	}

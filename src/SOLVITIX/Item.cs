@@ -148,16 +148,14 @@ namespace SOLVITIX
 		public static int GetCnt( Item.eItem _eitem )
 		{
 			// ITEM1 reads slot 0. NONE reads slot -1 and throws.
-			int _nItem = (int)_eitem; // 0번 제외를 위해서 1을 뺏음.
-			return SAVE_DATA.save_cnt[_nItem - 1];
+			return SAVE_DATA.save_cnt[(int)_eitem - 1]; // 0번 제외를 위해서 1을 뺏음.
 		}
 
 		public static void SetCnt( Item.eItem _eitem, int _cnt )
 		{
-			int _nItem = (int)_eitem;
 			// Negative values are clamped to 0, so AddCnt with a larger negative amount leaves the
 			// count at 0 instead of below it.
-			SAVE_DATA.save_cnt[_nItem - 1] = (_cnt < 0 ? 0 : _cnt);
+			SAVE_DATA.save_cnt[(int)_eitem - 1] = (_cnt < 0 ? 0 : _cnt);
 		}
 
 		public static void AddCnt( Item.eItem _eitem, int _add )

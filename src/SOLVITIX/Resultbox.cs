@@ -71,8 +71,7 @@ namespace SOLVITIX
         {
             get
             {
-                int max = GetBooks().Count;
-                return max;
+                return GetBooks().Count;
             }
         }
 
